@@ -34,11 +34,13 @@ namespace CaldaNor {
     public TValue this[TKey key] {
       get { return keyValueDic[key]; }
       // A value may belong to one key only, so if it is already mapped, its previous key leaves
-      // the forward dictionary first. Example: with 1→"a", setting this[2] = "a" drops key 1, then
-      // stores 2→"a" and "a"→2.
+      // the forward dictionary first, and the key's previous value leaves the reverse one.
+      // Example: with 1→"a", setting this[2] = "a" drops key 1, then stores 2→"a" and "a"→2.
       set {
         if (valueKeyDic.ContainsKey(value))
           keyValueDic.Remove(valueKeyDic[value]);
+        if (keyValueDic.ContainsKey(key))
+          valueKeyDic.Remove(keyValueDic[key]);
 
         keyValueDic[key] = value;
         valueKeyDic[value] = key;
@@ -48,10 +50,13 @@ namespace CaldaNor {
     public TKey this[TValue valueAsKey] {
       get { return valueKeyDic[valueAsKey];}
       // Mirrors the key indexer: assigning a key that already belongs to another value first
-      // removes that value from the reverse dictionary.
+      // removes that value from the reverse dictionary, and the value's previous key from the
+      // forward one.
       set {
         if (keyValueDic.ContainsKey(value))
           valueKeyDic.Remove(keyValueDic[value]);
+        if (valueKeyDic.ContainsKey(valueAsKey))
+          keyValueDic.Remove(valueKeyDic[valueAsKey]);
 
         keyValueDic[value] = valueAsKey;
         valueKeyDic[valueAsKey] = value;

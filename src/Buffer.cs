@@ -65,14 +65,14 @@ namespace CaldaNor {
 
     public long Tick {
       get { return tick; }
-      // A new tick re-runs ResizeBuffer over the unchanged window; while From or To is still 0,
-      // only the field changes.
+      // A new tick reallocates every channel for the unchanged window and asks for it again;
+      // while From or To is still 0, only the field changes.
       set {
         lock(buffer) {
           if (tick != value) {
             tick = value;
             if (From != 0 && To != 0) {
-              ResizeBuffer(From, To);
+              ResizeBuffer(From, To, true);
             }
           }
         }
@@ -425,10 +425,13 @@ namespace CaldaNor {
           return 0;
 
         // Both ends count: with From 0 and tick 10, from 100 to 200 gives start 10 and end 20,
-        // which is eleven slots. The samples are rescanned and the running min is not used; an
-        // unknown channel or a range outside the window returns 0.
+        // which is eleven slots; an end past the last slot is clipped to it. The samples are
+        // rescanned and the running min is not used; an unknown channel or a range outside the
+        // window returns 0.
         int start = (int)((from - From) / tick);
         int end = start + (int)((to - from) / tick);
+        if (end >= buffer[chID].Length)
+          end = buffer[chID].Length - 1;
 
         int min = Int32.MaxValue;
         for (int i = start; i <= end; i++) {
@@ -492,6 +495,8 @@ namespace CaldaNor {
         // unknown channel or a range outside the window.
         int start = (int)((from - From) / tick);
         int end = start + (int)((to - from) / tick);
+        if (end >= buffer[chID].Length)
+          end = buffer[chID].Length - 1;
 
         int max = Int32.MinValue;
         for (int i = start; i <= end; i++) {

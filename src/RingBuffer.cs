@@ -141,7 +141,7 @@ namespace CaldaNor {
         /// <returns>sample value</returns>
         public T Read( long time ) {
             if (time < readFrom || time > readTo) {
-                new Exception( "CardioTools exception: attempt to read from outside the ring buffer span" );
+                throw new Exception( "CardioTools exception: attempt to read from outside the ring buffer span" );
             }
 
             // calculate index

@@ -124,7 +124,7 @@ namespace CaldaNor
                         if (newPathLength <= maxLength)
                             break;
                         if (safter < filenameIdx)
-                            newPathLength -= (dirs[++safter].Length - 1);
+                            newPathLength -= (dirs[safter++].Length - 1);
                         // Stops when nothing remains to absorb, so the result may still exceed
                         // maxLength.
                         if ((sbefore == 0) && (safter == filenameIdx))
