@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using CaldaNor;
 using Xunit;
 
@@ -5,20 +7,50 @@ namespace CaldaNor.Tests
 {
     public class BiDirectionalDictionaryTests
     {
+        private readonly BiDirectionalDictionary<int, string> d = new BiDirectionalDictionary<int, string> { { 1, "a" }, { 2, "b" } };
+
+        [Fact]
+        public void LooksUpBothWays()
+        {
+            Assert.Equal("a", d[1]);
+            Assert.Equal(2, d["b"]);
+            Assert.True(d.TryGetValue(2, out var value));
+            Assert.Equal("b", value);
+            Assert.True(d.TryGetKey("a", out var key));
+            Assert.Equal(1, key);
+            Assert.False(d.TryGetKey("z", out _));
+        }
+
+        [Fact]
+        public void RemoveDropsBothSides()
+        {
+            Assert.True(d.Remove(1));
+            Assert.True(d.Remove("b"));
+            Assert.False(d.ContainsValue("a") || d.ContainsKey(2));
+            Assert.Empty(d);
+            Assert.Throws<KeyNotFoundException>(() => d.Remove(1));
+        }
+
+        [Fact]
+        public void RejectsDuplicatesAndSameTypes()
+        {
+            Assert.Throws<ArgumentException>(() => d.Add(1, "c"));
+            Assert.Throws<ArgumentException>(() => d.Add(3, "a"));
+            Assert.Equal(2, d.Count);
+            Assert.Throws<NotSupportedException>(() => new BiDirectionalDictionary<string, string>());
+        }
+
         [Fact]
         public void IndexersDropTheEntryTheyOverwrite()
         {
-            var d = new BiDirectionalDictionary<int, string>();
-            d[1] = "a";
-            d[1] = "b";
+            d[1] = "x";
             Assert.False(d.ContainsValue("a"));
-            d.Add(2, "a");
-            Assert.Equal(2, d["a"]);
+            d.Add(3, "a");
+            Assert.Equal(3, d["a"]);
 
-            d["c"] = 3;
-            d["d"] = 3;
-            Assert.False(d.ContainsValue("c"));
-            Assert.Equal("d", d[3]);
+            d["y"] = 2;
+            Assert.False(d.ContainsValue("b"));
+            Assert.Equal("y", d[2]);
             Assert.Equal(3, d.Count);
         }
     }
