@@ -10,7 +10,8 @@ namespace CaldaNor.Example
         public static void Main()
         {
             var helper = new ConfigFileHelper("settings.ini", "CaldaNor Example");
-            var settings = new IniFileHandler(helper.GetCommonAppDataIniFileName(false), helper.GetUserAppDataIniFileName(true));
+            string userFileName = helper.GetUserAppDataIniFileName(true);
+            var settings = new IniFileHandler(helper.GetCommonAppDataIniFileName(false), userFileName);
 
             var section = settings["Example"];
             int runCount = section.GetInt("RunCount", 0) + 1;
@@ -18,7 +19,7 @@ namespace CaldaNor.Example
             settings.SaveSettings();
 
             Console.WriteLine(AssemblyAttributes.Title + " " + AssemblyAttributes.Version);
-            Console.WriteLine("Settings file: " + helper.GetUserAppDataIniFileName(false));
+            Console.WriteLine("Settings file: " + userFileName);
             Console.WriteLine("Run count: " + runCount);
         }
     }
