@@ -80,16 +80,15 @@ namespace CaldaNor {
     }
 
     public bool Remove(TKey key) {
-      // The Dictionary indexer throws KeyNotFoundException for an absent key, so removing an
-      // unknown key throws instead of returning false; Remove(TValue) behaves the same way for an
-      // unknown value.
-      TValue valueToRemove = keyValueDic[key];
-      return Remove(key, valueToRemove);
+      // Removing an unknown key returns false, as the IDictionary contract asks; Remove(TValue)
+      // behaves the same way for an unknown value.
+      TValue valueToRemove;
+      return keyValueDic.TryGetValue(key, out valueToRemove) && Remove(key, valueToRemove);
     }
 
     public bool Remove(TValue value) {
-      TKey keyToRemove = valueKeyDic[value];
-      return Remove(keyToRemove, value);
+      TKey keyToRemove;
+      return valueKeyDic.TryGetValue(value, out keyToRemove) && Remove(keyToRemove, value);
     }
 
     bool Remove(TKey key, TValue value) {
@@ -118,7 +117,7 @@ namespace CaldaNor {
     }
 
     public bool Remove(System.Collections.Generic.KeyValuePair<TKey, TValue> item) {
-      return keyValueDic.Remove(item.Key) && valueKeyDic.Remove(item.Value);
+      return Contains(item) && Remove(item.Key, item.Value);
     }
 
     System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<TKey, TValue>> System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<TKey, TValue>>.GetEnumerator() {
@@ -142,7 +141,7 @@ namespace CaldaNor {
     }
 
     public bool IsReadOnly {
-      get { return true;}
+      get { return false;}
     }
 
     public bool ContainsKey(TKey key) {
@@ -155,6 +154,9 @@ namespace CaldaNor {
 
     public void OnDeserialization(object sender) {
       keyValueDic.OnDeserialization(sender);
+      valueKeyDic.Clear();
+      foreach (var item in keyValueDic)
+        valueKeyDic.Add(item.Value, item.Key);
     }
 
     public void GetObjectData(SerializationInfo info, StreamingContext context) {

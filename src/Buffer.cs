@@ -66,12 +66,12 @@ namespace CaldaNor {
     public long Tick {
       get { return tick; }
       // A new tick reallocates every channel for the unchanged window and asks for it again;
-      // while From or To is still 0, only the field changes.
+      // while From and To are both still 0, only the field changes.
       set {
         lock(buffer) {
           if (tick != value) {
             tick = value;
-            if (From != 0 && To != 0) {
+            if (From != 0 || To != 0) {
               ResizeBuffer(From, To, true);
             }
           }
@@ -108,83 +108,87 @@ namespace CaldaNor {
 
     #region Update
     public void ResizeBuffer(long newFrom, long newTo, bool forceUpdate) {
-      // Every channel gets a new zeroed array of the new Size, with its completion flag and
-      // extremes reset. EvtNeedUpdate then asks for the whole new window to be refilled.
-      if (forceUpdate) {
-        From = newFrom;
-        To = newTo;
+      lock (buffer) {
+        // Every channel gets a new zeroed array of the new Size, with its completion flag and
+        // extremes reset. EvtNeedUpdate then asks for the whole new window to be refilled.
+        if (forceUpdate) {
+          From = newFrom;
+          To = newTo;
 
-        // The keys are copied first because assigning buffer[chID] while enumerating buffer.Keys
-        // would make the enumerator throw.
-        int[] channelIDs = new int[buffer.Count];
-        buffer.Keys.CopyTo(channelIDs, 0);
-        foreach (int chID in channelIDs) {
-          buffer[chID] = new int[this.Size];
+          // The keys are copied first because assigning buffer[chID] while enumerating buffer.Keys
+          // would make the enumerator throw.
+          int[] channelIDs = new int[buffer.Count];
+          buffer.Keys.CopyTo(channelIDs, 0);
+          foreach (int chID in channelIDs) {
+            buffer[chID] = new int[this.Size];
 
-          bufferUpdated[chID] = false;
-          min[chID] = int.MaxValue;
-          max[chID] = int.MinValue;
+            bufferUpdated[chID] = false;
+            min[chID] = int.MaxValue;
+            max[chID] = int.MinValue;
+          }
+
+          if (EvtNeedUpdate != null)
+            EvtNeedUpdate(this, new NeedUpdateEventArgs(newFrom, newTo));
         }
-
-        if (EvtNeedUpdate != null)
-          EvtNeedUpdate(this, new NeedUpdateEventArgs(newFrom, newTo));
+        else
+          ResizeBuffer(newFrom, newTo);
       }
-      else
-        ResizeBuffer(newFrom, newTo);
     }
 
     public void ResizeBuffer(long newFrom, long newTo) {
-      // A window inside the current one keeps its samples. Example: From 0, To 1000, tick 10 and a
-      // new window of 200 to 500 give start 20, size 30 and end 49. Old slots 20 to 49 become new
-      // slots 0 to 29, and min and max are recomputed from those alone.
-      if(newFrom >= From && newTo <= To) {
-        int start = (int)((newFrom - From) / tick);
-        int newBufferSize = (int)((newTo - newFrom) / tick);
-        int end = start + newBufferSize - 1;
+      lock (buffer) {
+        // A window inside the current one keeps its samples. Example: From 0, To 1000, tick 10 and
+        // a new window of 200 to 500 give start 20, size 30 and end 49. Old slots 20 to 49 become
+        // new slots 0 to 29, and min and max are recomputed from those alone.
+        if(newFrom >= From && newTo <= To) {
+          int start = (int)((newFrom - From) / tick);
+          int newBufferSize = (int)((newTo - newFrom) / tick);
+          int end = start + newBufferSize - 1;
 
-        int[] channelIDs = new int[buffer.Count];
-        buffer.Keys.CopyTo(channelIDs, 0);
-        foreach (int chID in channelIDs) {
-          min[chID] = int.MaxValue;
-          max[chID] = int.MinValue;
+          int[] channelIDs = new int[buffer.Count];
+          buffer.Keys.CopyTo(channelIDs, 0);
+          foreach (int chID in channelIDs) {
+            min[chID] = int.MaxValue;
+            max[chID] = int.MinValue;
 
-          int[] newBuffer = new int[newBufferSize];
+            int[] newBuffer = new int[newBufferSize];
 
-          int j = 0;
-          for (int i = start; i <= end; i++) {
-            newBuffer[j] = buffer[chID][i];
+            int j = 0;
+            for (int i = start; i <= end; i++) {
+              newBuffer[j] = buffer[chID][i];
 
-            if (max[chID] < newBuffer[j])
-              max[chID] = newBuffer[j];
-            if (min[chID] > newBuffer[j])
-              min[chID] = newBuffer[j];
+              if (max[chID] < newBuffer[j])
+                max[chID] = newBuffer[j];
+              if (min[chID] > newBuffer[j])
+                min[chID] = newBuffer[j];
 
-            j++;
+              j++;
+            }
+
+            buffer[chID] = newBuffer;
+
+            if (EvtChUpdateFinished != null)
+              EvtChUpdateFinished(this, new ChUpdateFinishedEventArgs(buffer[chID]));
           }
 
-          buffer[chID] = newBuffer;
+          // From and To change only after every channel is cut, so EvtChUpdateFinished handlers
+          // still see the old window while EvtUpdateFinished handlers see the new one.
+          From = newFrom;
+          To = newTo;
 
-          if (EvtChUpdateFinished != null)
-            EvtChUpdateFinished(this, new ChUpdateFinishedEventArgs(buffer[chID]));
+          if (EvtUpdateFinished != null)
+            EvtUpdateFinished(this, new UpdateFinishedEventArgs(this));
         }
-
-        // From and To change only after every channel is cut, so EvtChUpdateFinished handlers
-        // still see the old window while EvtUpdateFinished handlers see the new one.
-        From = newFrom;
-        To = newTo;
-
-        if (EvtUpdateFinished != null)
-          EvtUpdateFinished(this, new UpdateFinishedEventArgs(this));
+        else
+          ResizeBuffer(newFrom, newTo, true);
       }
-      else
-        ResizeBuffer(newFrom, newTo, true);
     }
 
     /// <summary>
     /// Writes a block of samples starting at the slot for timeStamp and clips it at the end of the
-    /// channel's array. Unknown channels and time stamps outside From to To are ignored. Example:
-    /// with From 0, tick 10, 100 slots, timeStamp 950 and 10 samples, start is 95 and end is
-    /// clipped to 99, so only data[0] to data[4] are stored.
+    /// channel's array. Unknown channels and time stamps before From or from To on are ignored.
+    /// Example: with From 0, tick 10, 100 slots, timeStamp 950 and 10 samples, start is 95 and end
+    /// is clipped to 99, so only data[0] to data[4] are stored.
     /// </summary>
     public void AddData(int chID, long timeStamp, int[] data) {
       int end = -1;
@@ -195,7 +199,7 @@ namespace CaldaNor {
           return;
         }
 
-        if (timeStamp < From || timeStamp > To)
+        if (timeStamp < From || timeStamp >= To)
           return;
 
         int start = (int)((timeStamp - From) / tick);
@@ -215,25 +219,25 @@ namespace CaldaNor {
 
           currentIndex++;
         }
+
+        // A channel counts as complete only when a write reaches its last slot; gaps earlier in the
+        // array are not checked.
+        if (end == buffer[chID].Length - 1) {
+          bufferUpdated[chID] = true;
+
+          if (EvtChUpdateFinished != null)
+            EvtChUpdateFinished(this, new ChUpdateFinishedEventArgs(buffer[chID]));
+        }
+
+        // The flags stay set until a Clear or a reallocation, so once all channels are complete,
+        // every further AddData raises EvtUpdateFinished again.
+        bool updateFinished = true;
+        foreach (KeyValuePair<int, bool> kvp in bufferUpdated)
+          updateFinished = kvp.Value & updateFinished;
+
+        if (updateFinished && EvtUpdateFinished != null)
+          EvtUpdateFinished(this, new UpdateFinishedEventArgs(this));
       }
-
-      // A channel counts as complete only when a write reaches its last slot; gaps earlier in the
-      // array are not checked.
-      if (end == buffer[chID].Length - 1) {
-        bufferUpdated[chID] = true;
-
-        if (EvtChUpdateFinished != null)
-          EvtChUpdateFinished(this, new ChUpdateFinishedEventArgs(buffer[chID]));
-      }
-
-      // The flags stay set until a Clear or a reallocation, so once all channels are complete,
-      // every further AddData raises EvtUpdateFinished again.
-      bool updateFinished = true;
-      foreach (KeyValuePair<int, bool> kvp in bufferUpdated)
-        updateFinished = kvp.Value & updateFinished;
-
-      if (updateFinished && EvtUpdateFinished != null)
-        EvtUpdateFinished(this, new UpdateFinishedEventArgs(this));
     }
     #endregion
 
@@ -396,18 +400,20 @@ namespace CaldaNor {
     #region Min
     /// <summary>
     /// Takes the smallest running minimum across channels, which stays int.MaxValue when there are
-    /// no channels or none holds samples yet. This method and Min(int) read without the lock, and
-    /// Min(int) throws KeyNotFoundException for an unknown channel.
+    /// no channels or none holds samples yet. Min(int) reads without the lock and throws
+    /// KeyNotFoundException for an unknown channel.
     /// </summary>
     public int Min() {
-      int result = Int32.MaxValue;
+      lock (buffer) {
+        int result = Int32.MaxValue;
 
-      foreach (int chID in buffer.Keys) {
-        if (result > min[chID])
-          result = min[chID];
+        foreach (int chID in buffer.Keys) {
+          if (result > min[chID])
+            result = min[chID];
+        }
+
+        return result;
       }
-
-      return result;
     }
 
     public int Min(int chID) {
@@ -444,20 +450,22 @@ namespace CaldaNor {
     }
 
     public int Min(long from, long to) {
-      int start = (int)((from - From) / tick);
-      long length = (to - from) / tick;
+      lock (buffer) {
+        int start = (int)((from - From) / tick);
+        long length = (to - from) / tick;
 
-      int result = int.MaxValue;
-      foreach (int chID in buffer.Keys) {
-        // Each per-channel call takes the lock on its own, so the channels are not read as one
-        // snapshot.
-        int min = Min(chID, from, to);
+        int result = int.MaxValue;
+        foreach (int chID in buffer.Keys) {
+          // The per-channel calls run under the same lock, so the channels are read as one
+          // snapshot.
+          int min = Min(chID, from, to);
 
-        if (result > min)
-          result = min;
+          if (result > min)
+            result = min;
+        }
+
+        return result;
       }
-
-      return result;
     }
     #endregion
 
@@ -467,14 +475,16 @@ namespace CaldaNor {
     /// stored.
     /// </summary>
     public int Max() {
-      int result = Int32.MinValue;
+      lock (buffer) {
+        int result = Int32.MinValue;
 
-      foreach (int chID in buffer.Keys) {
-        if (result < max[chID])
-          result = max[chID];
+        foreach (int chID in buffer.Keys) {
+          if (result < max[chID])
+            result = max[chID];
+        }
+
+        return result;
       }
-
-      return result;
     }
 
     public int Max(int chID) {
@@ -509,19 +519,21 @@ namespace CaldaNor {
     }
 
     public int Max(long from, long to) {
-      int start = (int)((from - From) / tick);
-      long length = (to - from) / tick;
+      lock (buffer) {
+        int start = (int)((from - From) / tick);
+        long length = (to - from) / tick;
 
-      int result = int.MinValue;
-      foreach (int chID in buffer.Keys) {
-        // Combines the per-channel range maxima, each read under its own lock.
-        int max = Max(chID, from, to);
+        int result = int.MinValue;
+        foreach (int chID in buffer.Keys) {
+          // Combines the per-channel range maxima, all read under the same lock.
+          int max = Max(chID, from, to);
 
-        if (result < max)
-          result = max;
+          if (result < max)
+            result = max;
+        }
+
+        return result;
       }
-
-      return result;
     }
     #endregion
   }

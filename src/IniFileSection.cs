@@ -188,10 +188,10 @@ namespace CaldaNor
                     return GetDoubleValueFromStringInCaseOfError(defaultValue, conv, res.Value);
                 }
 
-                // check special case: if bool, then return true if value=1
-                if (t == typeof(bool) && res.Value == "1")
+                // check special case: if bool, then return true if value=1 and false if value=0
+                if (t == typeof(bool) && (res.Value == "1" || res.Value == "0"))
                 {
-                    return true;
+                    return res.Value == "1";
                 }
 
                 return defaultValue;
@@ -394,9 +394,9 @@ namespace CaldaNor
             // added.
             IniFileHandler?.MoveSectionFromTempToMainList(this);
             // Values are stored via ToString in the current culture, so a double written on a
-            // comma culture reads back through the separator-swap fallback. A null string value
-            // throws NullReferenceException here after the key has already been removed.
-            data.Add(key, new IniFileKeyValue(value.ToString(), null));
+            // comma culture reads back through the separator-swap fallback. A null value is stored
+            // as an empty string.
+            data.Add(key, new IniFileKeyValue(Convert.ToString(value), null));
         }
 
         /// <summary>

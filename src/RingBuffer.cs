@@ -105,6 +105,10 @@ namespace CaldaNor {
                     writeIndex = 0;
                     if (!firstPassFinished) {
                         firstPassFinished = true;
+                        // The rest of this write overwrites the oldest samples, so the span starts
+                        // after them.
+                        readFrom += (data.Length - i) * tick;
+                        readFromIndex = (data.Length - i) % bufferSize;
                     }
                 }
 

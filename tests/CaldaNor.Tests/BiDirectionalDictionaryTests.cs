@@ -24,11 +24,14 @@ namespace CaldaNor.Tests
         [Fact]
         public void RemoveDropsBothSides()
         {
+            Assert.False(d.Remove(new KeyValuePair<int, string>(1, "b")));
+            Assert.True(d.ContainsKey(1) && d.ContainsValue("b"));
             Assert.True(d.Remove(1));
             Assert.True(d.Remove("b"));
             Assert.False(d.ContainsValue("a") || d.ContainsKey(2));
             Assert.Empty(d);
-            Assert.Throws<KeyNotFoundException>(() => d.Remove(1));
+            Assert.False(((IDictionary<int, string>)d).Remove(1));
+            Assert.False(d.Remove("z"));
         }
 
         [Fact]

@@ -114,6 +114,10 @@ namespace CaldaNor.Tests
             buffer.Tick = 20;
             Assert.Equal(50, buffer.Get(1).Length);
             Assert.Equal(0, buffer.Get(1, 100));
+
+            var fromZero = NewBuffer(0, 100);
+            fromZero.Tick = 5;
+            Assert.Equal(20, fromZero.Get(1).Length);
         }
 
         [Fact]

@@ -30,10 +30,12 @@ namespace CaldaNor.Tests
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             section.Add("Comma", new IniFileKeyValue("3,5", "User"));
             section.Add("One", new IniFileKeyValue("1", "User"));
+            section.Add("Zero", new IniFileKeyValue("0", "User"));
             section.Add("Word", new IniFileKeyValue("abc", "User"));
 
             Assert.Equal(3.5, section.GetDouble("Comma", 0));
             Assert.True(section.GetBool("One", false));
+            Assert.False(section.GetBool("Zero", true));
             Assert.Equal(1.5, section.GetDouble("Word", 1.5));
             Assert.Equal(9, section.GetInt("Missing", 9));
             Assert.Null(section["Missing"]);

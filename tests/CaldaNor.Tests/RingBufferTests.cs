@@ -25,6 +25,7 @@ namespace CaldaNor.Tests
             {
                 Assert.Equal(n, ring.Read(n * Second));
             }
+            Assert.Throws<Exception>(() => ring.Read(9 * Second));
             Assert.Equal((0L, 2 * Second), spans[0]);
             Assert.Equal((2 * Second, 5 * Second), spans[1]);
             Assert.Equal((11 * Second, 14 * Second), spans[4]);
