@@ -16,13 +16,13 @@ namespace  CaldaNor {
     /// <value> Title of the source assembly </value> 
     public static string Title {
       get {
-        object[] attributes1 = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyTitleAttribute), false);
-        if (attributes1.Length > 0) {
-          AssemblyTitleAttribute titleAttribute1 = (AssemblyTitleAttribute) attributes1[0];
+        object[] attributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyTitleAttribute), false);
+        if (attributes.Length > 0) {
+          AssemblyTitleAttribute titleAttribute = (AssemblyTitleAttribute) attributes[0];
           // An attribute that is present but holds an empty title counts as no attribute, so both
           // cases reach the file-name fallback.
-          if (titleAttribute1.Title != "") {
-            return titleAttribute1.Title;
+          if (titleAttribute.Title != "") {
+            return titleAttribute.Title;
           }
         }
         return Path.GetFileNameWithoutExtension(Assembly.GetExecutingAssembly().CodeBase);
@@ -42,12 +42,12 @@ namespace  CaldaNor {
     /// <value> Description as string of the source assembly </value>
     public static string Description { 
       get {
-        object[] attributes1 = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyDescriptionAttribute), false);
+        object[] attributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyDescriptionAttribute), false);
         // Unlike Title, an attribute that is present but holds empty text is returned as it is.
-        if (attributes1.Length == 0) {
+        if (attributes.Length == 0) {
           return "";
         }
-        return ((AssemblyDescriptionAttribute) attributes1[0]).Description;
+        return ((AssemblyDescriptionAttribute) attributes[0]).Description;
       }
     }
 
@@ -55,11 +55,11 @@ namespace  CaldaNor {
     /// <value> Product as string of the source assembly </value>
     public static string Product {
       get {
-        object[] attributes1 = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyProductAttribute), false);
-        if (attributes1.Length == 0) {
+        object[] attributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyProductAttribute), false);
+        if (attributes.Length == 0) {
           return "";
         }
-        return ((AssemblyProductAttribute) attributes1[0]).Product;
+        return ((AssemblyProductAttribute) attributes[0]).Product;
       }
     }
 
@@ -67,11 +67,11 @@ namespace  CaldaNor {
     /// <value> Copyright as string of the source assembly </value>
     public static string Copyright {
       get {
-        object[] attributes1 = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyCopyrightAttribute), false);
-        if (attributes1.Length == 0) {
+        object[] attributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyCopyrightAttribute), false);
+        if (attributes.Length == 0) {
           return "";
         }
-        return ((AssemblyCopyrightAttribute) attributes1[0]).Copyright;
+        return ((AssemblyCopyrightAttribute) attributes[0]).Copyright;
       }
     }
 
@@ -79,11 +79,11 @@ namespace  CaldaNor {
     /// <value> Company as string of the source assembly </value>
     public static string Company {
       get {
-        object[] attributes1 = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyCompanyAttribute), false);
-        if (attributes1.Length == 0) {
+        object[] attributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyCompanyAttribute), false);
+        if (attributes.Length == 0) {
           return "";
         }
-        return ((AssemblyCompanyAttribute) attributes1[0]).Company;
+        return ((AssemblyCompanyAttribute) attributes[0]).Company;
       }
     }
     
