@@ -196,11 +196,11 @@ namespace CaldaNor {
     }
 
     System.Collections.IDictionaryEnumerator System.Collections.IDictionary.GetEnumerator() {
-      return ((System.Collections.Generic.Dictionary<TKey, TValue>)keyValueDic).GetEnumerator();
+      return keyValueDic.GetEnumerator();
     }
 
     System.Collections.ICollection System.Collections.IDictionary.Keys {
-      get { return ((System.Collections.Generic.Dictionary<TKey, TValue>)keyValueDic).Keys; }
+      get { return keyValueDic.Keys; }
     }
 
     public void Remove(object key) {
@@ -208,7 +208,7 @@ namespace CaldaNor {
     }
 
     System.Collections.ICollection System.Collections.IDictionary.Values {
-      get { return ((System.Collections.Generic.Dictionary<TKey, TValue>)keyValueDic).Values; }
+      get { return keyValueDic.Values; }
     }
 
     public object this[object key] {
@@ -217,7 +217,7 @@ namespace CaldaNor {
     }
 
     System.Collections.Generic.ICollection<TKey> System.Collections.Generic.IDictionary<TKey,TValue>.Keys {
-      get { return ((System.Collections.Generic.Dictionary<TKey, TValue>)keyValueDic).Keys; }
+      get { return keyValueDic.Keys; }
     }
 
     bool System.Collections.Generic.IDictionary<TKey,TValue>.Remove(TKey key) {
@@ -235,7 +235,7 @@ namespace CaldaNor {
     }
 
     System.Collections.Generic.ICollection<TValue> System.Collections.Generic.IDictionary<TKey,TValue>.Values {
-      get { return ((System.Collections.Generic.Dictionary<TKey, TValue>)keyValueDic).Values; }
+      get { return keyValueDic.Values; }
     }
   }
 }
