@@ -171,7 +171,7 @@ namespace CaldaNor {
                 if (tick > 0) {
                     // The buffer covers a fixed 5 s span, e.g. a 1000 µs tick gives 5000 samples.
                     // Setting Tick reallocates and discards all stored data.
-                    bufferSize = (int)(bufferTime / (int)tick);
+                    bufferSize = (int)(bufferTime / tick);
                     buffer = new T[bufferSize];
                     Reset();
                 }
