@@ -195,7 +195,6 @@ namespace CaldaNor {
 
       lock (buffer) {
         if (!buffer.ContainsKey(chID)) {
-          string.Concat("Buffer does not contain data for specified channel (", chID.ToString(), ")");
           return;
         }
 
@@ -245,7 +244,6 @@ namespace CaldaNor {
     public void AddChannel(int chID) {
       lock(buffer) {
         if(buffer.ContainsKey(chID)) {
-          string.Concat("Buffer already contains data for specified channel (", chID.ToString(), ")");
           return;
         }
 
@@ -275,7 +273,6 @@ namespace CaldaNor {
     public void Remove(int chID) {
       lock (buffer) {
         if (!buffer.ContainsKey(chID)) {
-          string.Concat("Buffer does not contain data for specified channel (", chID.ToString(), ")");
           return;
         }
 
@@ -305,7 +302,6 @@ namespace CaldaNor {
     public void Clear(int chID) {
       lock (buffer) {
         if (!buffer.ContainsKey(chID)) {
-          string.Concat("Buffer does not contain data for specified channel (", chID.ToString(), ")");
           return;
         }
 
@@ -327,7 +323,6 @@ namespace CaldaNor {
     public int[] Get(int chID) {
       lock (buffer) {
         if (!buffer.ContainsKey(chID)) {
-          string.Concat("Buffer does not contain data for specified channel (", chID.ToString(), ")");
           return null;
         }
 
@@ -338,7 +333,6 @@ namespace CaldaNor {
     public int Get(int chID, long timeStamp) {
       lock (buffer) {
         if (!buffer.ContainsKey(chID)) {
-          string.Concat("Buffer does not contain data for specified channel (", chID.ToString(), ")");
           return 0;
         }
 
@@ -423,7 +417,6 @@ namespace CaldaNor {
     public int Min(int chID, long from, long to) {
       lock (buffer) {
         if (!buffer.ContainsKey(chID)) {
-          string.Concat("Buffer does not contain data for specified channel (", chID.ToString(), ")");
           return 0;
         }
 
@@ -494,7 +487,6 @@ namespace CaldaNor {
     public int Max(int chID, long from, long to) {
       lock (buffer) {
         if (!buffer.ContainsKey(chID)) {
-          string.Concat("Buffer does not contain data for specified channel (", chID.ToString(), ")");
           return 0;
         }
 
